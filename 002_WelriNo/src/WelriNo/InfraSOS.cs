@@ -1,0 +1,97 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Windows.Forms;
+using Infra.Standardy;
+
+namespace WelriNo
+{
+    internal class InfraSOS
+    {
+        public const string UrlProgramuOnline = "http://downloads.example/InfraSOS.exe";
+
+        internal void Uruchom(string sySlow, string syKth, IRaportPostepu postep)
+        {
+            Konfiguracja.Konfiguracja konfig = Konfiguracja.MenedzerKonfiguracji.DajAktualneUstawienia();
+
+            FileInfo plik = new FileInfo(Path.Combine(konfig.KatalogAplikacji, konfig.PlikAplikacjiInfraSOS));
+            if(!File.Exists(plik.FullName))
+            {
+                if(!plik.Directory.Exists)
+                {
+                    try
+                    {
+                        Directory.CreateDirectory(plik.DirectoryName);
+                    }
+                    catch { }
+                }
+
+                if(plik.Directory.Exists)
+                {
+                    postep.RaportWiadomosc("Pobieranie programu InfraSOS");
+                    PobierzProgramInfraSOS(plik.FullName, postep);
+                }
+                else
+                {
+                    throw new InvalidOperationException("Nie można uruchomić programu InfraSOS - brak folderu: " + plik.DirectoryName);
+                }
+            }
+
+            if(File.Exists(plik.FullName))
+            {
+                postep.RaportWiadomosc("Uruchamianie programu InfraSOS");
+                ProcessStartInfo info = new ProcessStartInfo(plik.FullName);
+                info.UseShellExecute = false;
+                if(!string.IsNullOrEmpty(sySlow) && !string.IsNullOrEmpty(syKth))
+                {
+                    info.Arguments = sySlow + " " + syKth;
+                }
+                Process.Start(info);
+            }
+        }
+
+        private void PobierzProgramInfraSOS(string sciezkaPliku, IRaportPostepu postep)
+        {
+            byte[] bufor = new byte[4096];
+
+            WebRequest request = WebRequest.Create(UrlProgramuOnline);
+            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+            using(Stream stmBody = response.GetResponseStream())
+            {
+                using(FileStream fileStreamSW = new FileStream(sciezkaPliku, FileMode.Create, FileAccess.Write))
+                {
+                    if(postep != null)
+                    {
+                        postep.RaportPoczatekPracy(100);
+                    }
+
+                    long calosc = response.ContentLength;
+                    long plik = 0;
+
+                    int pos = stmBody.Read(bufor, 0, bufor.Length);
+                    while(pos > 0)
+                    {
+                        fileStreamSW.Write(bufor, 0, pos);
+
+                        plik += pos;
+                        if(postep != null && calosc > 0)
+                        {
+                            postep.RaportPostepProcent((int)((plik * 100) / calosc));
+                        }
+
+                        pos = stmBody.Read(bufor, 0, bufor.Length);
+                    }
+
+                    if(postep != null)
+                    {
+                        postep.RaportKoniecPracy();
+                    }
+                }
+            }
+
+        }
+
+    }
+
+}
