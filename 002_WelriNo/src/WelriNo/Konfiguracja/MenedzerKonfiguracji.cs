@@ -188,8 +188,8 @@ namespace WelriNo.Konfiguracja
             try
             {
                 // Either branch writes the file: when host or port changed and the application
-                // folder exists, or when the folder exists but the connection file is missing. The
-                // call passes false for overwrite, so an existing file is never replaced here.
+                // folder exists (an existing file is then overwritten), or when the folder exists
+                // but the connection file is missing.
                 if ((czyZmienialoSieZdalneDane
                         && !String.IsNullOrWhiteSpace(PlikKonfiguracjiPolaczeniaAplikacji) 
                         && (!String.IsNullOrWhiteSpace(KatalogAplikacji) 
@@ -198,7 +198,7 @@ namespace WelriNo.Konfiguracja
                 {
                     // Any exception from this write is swallowed below, so a failure here never
                     // stops the launcher's own settings from having been saved.
-                    ZapiszKonfiguracjePolaczeniaAplikacji(ustawienia, false);
+                    ZapiszKonfiguracjePolaczeniaAplikacji(ustawienia, czyZmienialoSieZdalneDane);
                 }
             }
             catch
