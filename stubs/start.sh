@@ -16,12 +16,13 @@ if [ ! -d "$DANE" ]; then
     for v in 1 2; do
         dotnet build stubs/ProgramZastepczy -c Release -v q -nologo -p:Version=$v.0.0.0 -o "$DANE/v$v"
     done
-    mkdir -p "$DANE/Aplikacja/Raporty" "$DANE/Aktualizacja/Pliki"
+    mkdir -p "$DANE/Aplikacja/Raporty" "$DANE/Aktualizacja/Pliki/Raporty"
     cp "$DANE/v1/ProgramZastepczy.exe" "$DANE/Aplikacja/Infra.exe"
     cp "$DANE/v1/ProgramZastepczy.exe" "$DANE/InfraSOS.exe"
     cp "$DANE/v2/ProgramZastepczy.exe" "$DANE/Aktualizacja/Pliki/Infra.exe"
     rm -rf "$DANE/v1" "$DANE/v2"
     echo "Raport przykładowy" > "$DANE/Aplikacja/Raporty/raport.txt"
+    for r in 1 2 3 4; do echo "Raport $r (wersja 2)" > "$DANE/Aktualizacja/Pliki/Raporty/raport$r.txt"; done
     printf 'Wersja 2.0.0.0:\r\n- nowe raporty\r\n- poprawki błędów\r\n' > "$DANE/Aktualizacja/zmiany.txt"
     echo "admin:tajne" > "$DANE/uzytkownicy.txt"
     echo "Instalator programu startowego (zastępczy)" > "$DANE/WelriNo.msi"

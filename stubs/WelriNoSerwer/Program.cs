@@ -7,9 +7,11 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Net;
+using System.Net.Sockets;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Tcp;
+using System.Text;
 using System.Threading;
 
 namespace WelriNoSerwer
@@ -38,8 +40,7 @@ namespace WelriNoSerwer
             SerwisWelriNo serwis = new SerwisWelriNo(katalogDanych, tempo);
             RemotingServices.Marshal(serwis, "WelriNo");
 
-            HttpListener http = new HttpListener();
-            http.Prefixes.Add("http://127.0.0.1:" + portHttp + "/");
+            TcpListener http = new TcpListener(IPAddress.Loopback, portHttp);
             http.Start();
             new Thread(() => SerwujPliki(http, katalogDanych)) { IsBackground = true }.Start();
 
@@ -51,23 +52,32 @@ namespace WelriNoSerwer
             Thread.Sleep(Timeout.Infinite);
         }
 
-        private static void SerwujPliki(HttpListener http, string katalogDanych)
+        /// <summary>
+        /// Najprostszy serwer HTTP: na każde żądanie GET (także przez serwer proxy, z pełnym adresem)
+        /// odsyła plik o tej samej nazwie z katalogu danych, z jego długością, albo 404.
+        /// </summary>
+        private static void SerwujPliki(TcpListener http, string katalogDanych)
         {
             while (true)
             {
-                HttpListenerContext kontekst = http.GetContext();
-                string plik = Path.Combine(katalogDanych, Path.GetFileName(kontekst.Request.Url.AbsolutePath));
-                Console.WriteLine("HTTP {0} -> {1}", kontekst.Request.Url, plik);
-                using (HttpListenerResponse odpowiedz = kontekst.Response)
+                using (TcpClient klient = http.AcceptTcpClient())
+                using (NetworkStream strumien = klient.GetStream())
                 {
-                    if (!File.Exists(plik))
+                    StreamReader czytnik = new StreamReader(strumien);
+                    string[] zadanie = (czytnik.ReadLine() ?? string.Empty).Split(' ');
+                    while (!string.IsNullOrEmpty(czytnik.ReadLine()))
                     {
-                        odpowiedz.StatusCode = 404;
-                        continue;
                     }
-                    byte[] dane = File.ReadAllBytes(plik);
-                    odpowiedz.ContentLength64 = dane.Length;
-                    odpowiedz.OutputStream.Write(dane, 0, dane.Length);
+                    string nazwa = zadanie.Length > 1 ? Path.GetFileName(new Uri(new Uri("http://127.0.0.1/"), zadanie[1]).AbsolutePath) : string.Empty;
+                    string plik = Path.Combine(katalogDanych, nazwa);
+                    Console.WriteLine("HTTP {0} -> {1}", zadanie.Length > 1 ? zadanie[1] : string.Empty, plik);
+                    bool jestPlik = nazwa.Length > 0 && File.Exists(plik);
+                    byte[] dane = jestPlik ? File.ReadAllBytes(plik) : new byte[0];
+                    string naglowek = (jestPlik ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found")
+                        + "\r\nContent-Type: application/octet-stream\r\nContent-Length: " + dane.Length + "\r\nConnection: close\r\n\r\n";
+                    byte[] bajty = Encoding.ASCII.GetBytes(naglowek);
+                    strumien.Write(bajty, 0, bajty.Length);
+                    strumien.Write(dane, 0, dane.Length);
                 }
             }
         }
