@@ -57,7 +57,7 @@ namespace WelriNo.Tests
             while (!serwer.StandardOutput.ReadLine().Contains("nasłuchuje"))
             {
             }
-            serwer.BeginOutputReadLine();
+            System.Threading.Tasks.Task.Run(() => serwer.StandardOutput.ReadToEnd());
             Zapisz("127.0.0.1", port);
         }
 

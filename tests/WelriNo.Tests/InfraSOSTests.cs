@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Threading;
+using Xunit;
+
+namespace WelriNo.Tests
+{
+    public class InfraSOSTests
+    {
+        private static string[] CzekajNaUruchomienia(string katalog, int liczba)
+        {
+            string plik = Path.Combine(katalog, "uruchomienia.txt");
+            for (int i = 0; i < 300 && (!File.Exists(plik) || File.ReadAllLines(plik).Length < liczba); i++)
+            {
+                Thread.Sleep(100);
+            }
+            return File.ReadAllLines(plik);
+        }
+
+        [Fact]
+        public void Uruchom_PobieraProgramGdyGoBrakIUruchamiaZLoginemIHaslem()
+        {
+            using (Srodowisko s = new Srodowisko())
+            {
+                string serwowany = Path.Combine(s.Dane, "InfraSOS.exe");
+                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Srodowisko).Assembly.Location), "ProgramZastepczy.exe"), serwowany);
+                s.UruchomSerwer();
+                // Tak jak http_proxy w poleceniu startowym: stały adres InfraSOS trafia do serwera zastępczego.
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + s.PortHttp);
+
+                RaportTestowy raport = new RaportTestowy();
+                new InfraSOS().Uruchom("jan", "haslo1", raport);
+
+                Assert.Equal(100, raport.Procenty.Last());
+                Assert.Equal(File.ReadAllBytes(serwowany), File.ReadAllBytes(Path.Combine(s.Aplikacja, "InfraSOS.exe")));
+                Assert.Equal(new[] { "InfraSOS.exe jan haslo1" }, CzekajNaUruchomienia(s.Aplikacja, 1));
+
+                File.Delete(serwowany);
+                new InfraSOS().Uruchom(null, null, new RaportTestowy());
+                Assert.Equal("InfraSOS.exe", CzekajNaUruchomienia(s.Aplikacja, 2)[1].Trim());
+            }
+        }
+    }
+}
