@@ -68,9 +68,10 @@ namespace WelriNoSerwer
                     while (!string.IsNullOrEmpty(czytnik.ReadLine()))
                     {
                     }
-                    string nazwa = zadanie.Length > 1 ? Path.GetFileName(new Uri(new Uri("http://127.0.0.1/"), zadanie[1]).AbsolutePath) : string.Empty;
+                    string adres = zadanie.Length > 1 ? zadanie[1] : "/";
+                    string nazwa = Path.GetFileName(new Uri(new Uri("http://127.0.0.1/"), adres).AbsolutePath);
                     string plik = Path.Combine(katalogDanych, nazwa);
-                    Console.WriteLine("HTTP {0} -> {1}", zadanie.Length > 1 ? zadanie[1] : string.Empty, plik);
+                    Console.WriteLine("HTTP {0} -> {1}", adres, plik);
                     bool jestPlik = nazwa.Length > 0 && File.Exists(plik);
                     byte[] dane = jestPlik ? File.ReadAllBytes(plik) : new byte[0];
                     string naglowek = (jestPlik ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found")

@@ -25,7 +25,7 @@ namespace WelriNo.Tests
             using (Srodowisko s = new Srodowisko())
             {
                 string serwowany = Path.Combine(s.Dane, "InfraSOS.exe");
-                File.Copy(Path.Combine(Path.GetDirectoryName(typeof(Srodowisko).Assembly.Location), "ProgramZastepczy.exe"), serwowany);
+                File.Copy(Path.Combine(Srodowisko.KatalogTestow, "ProgramZastepczy.exe"), serwowany);
                 s.UruchomSerwer();
                 // Tak jak http_proxy w poleceniu startowym: stały adres InfraSOS trafia do serwera zastępczego.
                 WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + s.PortHttp);

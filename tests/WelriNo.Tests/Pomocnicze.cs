@@ -19,6 +19,10 @@ namespace WelriNo.Tests
     /// </summary>
     public class Srodowisko : IDisposable
     {
+        /// <summary>
+        /// Katalog z zestawem testów i zbudowanymi obok niego programami (WelriNoSetupHelper, serwer i programy zastępcze).
+        /// </summary>
+        public static readonly string KatalogTestow = Path.GetDirectoryName(typeof(Srodowisko).Assembly.Location);
         public readonly string Katalog = Path.Combine(Path.GetTempPath(), "welrino-test-" + Guid.NewGuid().ToString("N"));
         public string Aplikacja => Path.Combine(Katalog, "Aplikacja");
         public string Aktualizacje => Path.Combine(Katalog, "Aktualizacje");
@@ -52,7 +56,7 @@ namespace WelriNo.Tests
             int port = WolnyPort();
             PortHttp = WolnyPort();
             serwer = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" \"{1}\" --port {2} --http {3} --tempo 0",
-                Path.Combine(Path.GetDirectoryName(typeof(Srodowisko).Assembly.Location), "WelriNoSerwer.exe"), Dane, port, PortHttp))
+                Path.Combine(Srodowisko.KatalogTestow, "WelriNoSerwer.exe"), Dane, port, PortHttp))
             { UseShellExecute = false, RedirectStandardOutput = true });
             while (!serwer.StandardOutput.ReadLine().Contains("nasłuchuje"))
             {

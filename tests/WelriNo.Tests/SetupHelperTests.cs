@@ -25,7 +25,7 @@ namespace WelriNo.Tests
 
         private int Uruchom(params string[] argumenty)
         {
-            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Path.GetDirectoryName(typeof(Srodowisko).Assembly.Location), "WelriNoSetupHelper.exe") + "\" "
+            ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Srodowisko.KatalogTestow, "WelriNoSetupHelper.exe") + "\" "
                 + string.Join(" ", argumenty.Select(a => "\"" + a + "\""))) { UseShellExecute = false };
             info.EnvironmentVariables["TMPDIR"] = Sciezka("tmp");
             using (Process proces = Process.Start(info))
