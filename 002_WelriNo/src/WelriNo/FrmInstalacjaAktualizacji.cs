@@ -32,12 +32,11 @@ namespace WelriNo
 
         private void btnOK_Click(object sender, EventArgs e)
         {
-            if (!serwis.AktualizacjaCzyUprawniony(DaneWprowadzoneLogin, DaneWprowadzoneHaslo))
-            {
+            if (serwis.AktualizacjaCzyUprawniony(DaneWprowadzoneLogin, DaneWprowadzoneHaslo))
+                DialogResult = DialogResult.OK;
+            else
                 MessageBox.Show(this, "Nieprawidłowy login lub hasło albo brak uprawnień do instalacji aktualizacji.", "Aktualizacja",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                DialogResult = DialogResult.None;
-            }
         }
     }
 }
