@@ -15,8 +15,6 @@ namespace WelriNo
             Zamknij
         }
 
-        private Exception blad;
-
         public FrmBladPolaczenia()
         {
             InitializeComponent();
@@ -24,12 +22,7 @@ namespace WelriNo
 
         public Exception DaneWprowadzoneBlad
         {
-            get { return blad; }
-            set
-            {
-                blad = value;
-                txtBlad.Text = value == null ? string.Empty : value.Message;
-            }
+            set { txtBlad.Text = value == null ? string.Empty : value.Message; }
         }
 
         public Akcja DaneWprowadzoneAkcja { get; set; } = Akcja.Zamknij;
