@@ -2,7 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace WelriNo.Tests
@@ -40,6 +43,33 @@ namespace WelriNo.Tests
                 File.Delete(serwowany);
                 new InfraSOS().Uruchom(null, null, new RaportTestowy());
                 Assert.Equal("InfraSOS.exe", CzekajNaUruchomienia(s.Aplikacja, 2)[1].Trim());
+            }
+        }
+
+        [Fact]
+        public void Uruchom_PrzerwanePobieranieNieZostawiaNiepelnegoProgramu()
+        {
+            using (Srodowisko s = new Srodowisko())
+            {
+                s.Zapisz("127.0.0.1", 4000);
+                // Serwer zapowiada 100000 bajtów, wysyła 5000 i zrywa połączenie.
+                TcpListener serwer = new TcpListener(IPAddress.Loopback, 0);
+                serwer.Start();
+                Task.Run(() =>
+                {
+                    using (TcpClient klient = serwer.AcceptTcpClient())
+                    {
+                        NetworkStream strumien = klient.GetStream();
+                        strumien.Read(new byte[65536], 0, 65536);
+                        byte[] odpowiedz = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 100000\r\n\r\n" + new string('M', 5000));
+                        strumien.Write(odpowiedz, 0, odpowiedz.Length);
+                    }
+                });
+                WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + ((IPEndPoint)serwer.LocalEndpoint).Port);
+
+                Assert.ThrowsAny<Exception>(() => new InfraSOS().Uruchom("jan", "haslo1", new RaportTestowy()));
+                serwer.Stop();
+                Assert.False(File.Exists(Path.Combine(s.Aplikacja, "InfraSOS.exe")));
             }
         }
     }

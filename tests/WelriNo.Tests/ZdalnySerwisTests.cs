@@ -23,6 +23,8 @@ namespace WelriNo.Tests
                 Directory.CreateDirectory(Path.Combine(serwowana, "Raporty"));
                 File.WriteAllText(Path.Combine(serwowana, "Raporty", "raport.txt"), "raport");
                 File.WriteAllText(Path.Combine(serwowana, "..\\poza.txt"), "poza katalogiem");
+                Directory.CreateDirectory(Path.Combine(s.Aplikacja, "Raporty"));
+                File.WriteAllText(Path.Combine(s.Aplikacja, "Raporty", "raport.txt"), "poprzednia wersja");
                 foreach (string plik in new[] { "ulubione.fav", "SySlowSyKth.infra", "stary.dll" })
                 {
                     File.WriteAllText(Path.Combine(s.Aplikacja, plik), "lokalny");

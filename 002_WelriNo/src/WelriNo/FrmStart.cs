@@ -782,14 +782,15 @@ namespace WelriNo
             Graphics g = e.Graphics;
             int d = 2;
             float width = 2.0f;
-            Point p1 = e.ClipRectangle.Location;
+            Rectangle obszar = ((Panel)sender).ClientRectangle;
+            Point p1 = obszar.Location;
             p1.Offset(d, d);
-            Point p2 = e.ClipRectangle.Location;
-            p2.Offset(d, e.ClipRectangle.Height - 2*d);
-            Point p3 = e.ClipRectangle.Location;
-            p3.Offset(e.ClipRectangle.Width - 2*d, d);
-            Point p4 = e.ClipRectangle.Location;
-            p4.Offset(e.ClipRectangle.Width - 2*d, e.ClipRectangle.Height - 2*d);
+            Point p2 = obszar.Location;
+            p2.Offset(d, obszar.Height - 2*d);
+            Point p3 = obszar.Location;
+            p3.Offset(obszar.Width - 2*d, d);
+            Point p4 = obszar.Location;
+            p4.Offset(obszar.Width - 2*d, obszar.Height - 2*d);
 
             Color color;
             Panel sender2 = (Panel)sender;

@@ -54,12 +54,14 @@ namespace WelriNo
         private void PobierzProgramInfraSOS(string sciezkaPliku, IRaportPostepu postep)
         {
             byte[] bufor = new byte[4096];
+            // pobieranie do pliku tymczasowego, żeby przerwane nie zostawiło niepełnego programu pod właściwą nazwą
+            string sciezkaTymczasowa = sciezkaPliku + ".tmp";
 
             WebRequest request = WebRequest.Create(UrlProgramuOnline);
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
             using(Stream stmBody = response.GetResponseStream())
             {
-                using(FileStream fileStreamSW = new FileStream(sciezkaPliku, FileMode.Create, FileAccess.Write))
+                using(FileStream fileStreamSW = new FileStream(sciezkaTymczasowa, FileMode.Create, FileAccess.Write))
                 {
                     if(postep != null)
                     {
@@ -83,13 +85,18 @@ namespace WelriNo
                         pos = stmBody.Read(bufor, 0, bufor.Length);
                     }
 
+                    if(calosc >= 0 && plik != calosc)
+                    {
+                        throw new IOException("Pobieranie programu InfraSOS zostało przerwane");
+                    }
+
                     if(postep != null)
                     {
                         postep.RaportKoniecPracy();
                     }
                 }
             }
-
+            File.Move(sciezkaTymczasowa, sciezkaPliku);
         }
 
     }

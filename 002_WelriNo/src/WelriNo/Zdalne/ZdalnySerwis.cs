@@ -174,7 +174,9 @@ namespace WelriNo.Zdalne
                                 {
                                     continue;
                                 }
-                                if (!File.Exists(sciezkaPelna))
+                                // istniejące pliki w katalogu aplikacji to pliki użytkownika, których czyszczenie nie usunęło;
+                                // pliki w podkatalogach czyszczenie pomija, więc są nadpisywane nową wersją
+                                if (!File.Exists(sciezkaPelna) || Path.GetDirectoryName(sciezkaZapis).Length > 0)
                                 {
                                     byte[] danePliku = new byte[4096];
                                     using (Stream zipStream = plik.GetInputStream(ze))
