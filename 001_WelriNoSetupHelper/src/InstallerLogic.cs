@@ -57,6 +57,8 @@ namespace WelriNoSetupHelper
                 FileSystemAccessRule creatorOwnerAccessRule = new FileSystemAccessRule(
                     creatorOwnerSID,
                     FileSystemRights.Modify,
+                    InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit,
+                    PropagationFlags.InheritOnly,
                     AccessControlType.Allow);
                 FileSystemAccessRule authUsersAccessRule = new FileSystemAccessRule(
                     authUsersSID,

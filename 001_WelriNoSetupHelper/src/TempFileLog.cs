@@ -13,6 +13,7 @@ namespace WelriNoSetupHelper
         {
             FileInfo tmpFile = new FileInfo(Path.GetTempFileName());
             this.logFileName = Path.Combine(tmpFile.DirectoryName, "WelriNo" + tmpFile.Name);
+            tmpFile.Delete();
         }
 
         public void Log(string tekst)
