@@ -51,6 +51,7 @@ namespace WelriNo.Tests
         {
             using (Srodowisko s = new Srodowisko())
             {
+                // Zapis ustawień odświeża ustawienia w pamięci, tak że wskazują katalogi tego środowiska (w innych testach robi to UruchomSerwer).
                 s.Zapisz("127.0.0.1", 4000);
                 // Serwer zapowiada 100000 bajtów, wysyła 5000 i zrywa połączenie.
                 TcpListener serwer = new TcpListener(IPAddress.Loopback, 0);
