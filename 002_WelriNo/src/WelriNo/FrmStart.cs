@@ -782,7 +782,8 @@ namespace WelriNo
             Graphics g = e.Graphics;
             int d = 2;
             float width = 2.0f;
-            Rectangle obszar = ((Panel)sender).ClientRectangle;
+            Panel panel = (Panel)sender;
+            Rectangle obszar = panel.ClientRectangle;
             Point p1 = obszar.Location;
             p1.Offset(d, d);
             Point p2 = obszar.Location;
@@ -793,8 +794,7 @@ namespace WelriNo
             p4.Offset(obszar.Width - 2*d, obszar.Height - 2*d);
 
             Color color;
-            Panel sender2 = (Panel)sender;
-            if (sender2.ClientRectangle.Contains(sender2.PointToClient(Control.MousePosition)))
+            if (panel.ClientRectangle.Contains(panel.PointToClient(Control.MousePosition)))
             {
                 color = Color.CadetBlue;
             }
