@@ -58,7 +58,7 @@ namespace WelriNo
             string sciezkaTymczasowa = sciezkaPliku + ".tmp";
 
             WebRequest request = WebRequest.Create(UrlProgramuOnline);
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+            WebResponse response = request.GetResponse();
             using(Stream stmBody = response.GetResponseStream())
             {
                 using(FileStream fileStreamSW = new FileStream(sciezkaTymczasowa, FileMode.Create, FileAccess.Write))
@@ -69,23 +69,23 @@ namespace WelriNo
                     }
 
                     long calosc = response.ContentLength;
-                    long plik = 0;
+                    long pobrano = 0;
 
-                    int pos = stmBody.Read(bufor, 0, bufor.Length);
-                    while(pos > 0)
+                    int przeczytano = stmBody.Read(bufor, 0, bufor.Length);
+                    while(przeczytano > 0)
                     {
-                        fileStreamSW.Write(bufor, 0, pos);
+                        fileStreamSW.Write(bufor, 0, przeczytano);
 
-                        plik += pos;
+                        pobrano += przeczytano;
                         if(postep != null && calosc > 0)
                         {
-                            postep.RaportPostepProcent((int)((plik * 100) / calosc));
+                            postep.RaportPostepProcent((int)((pobrano * 100) / calosc));
                         }
 
-                        pos = stmBody.Read(bufor, 0, bufor.Length);
+                        przeczytano = stmBody.Read(bufor, 0, bufor.Length);
                     }
 
-                    if(calosc >= 0 && plik != calosc)
+                    if(calosc >= 0 && pobrano != calosc)
                     {
                         throw new IOException("Pobieranie programu InfraSOS zostało przerwane");
                     }
