@@ -114,7 +114,6 @@ namespace WelriNo.Konfiguracja
                 // The version comes from the entry assembly, so it describes the running process,
                 // not necessarily the assembly named by PlikExe.
                 Version wersjaLaunchera = Assembly.GetEntryAssembly().GetName().Version;
-                string katalogAktualizacjiLaunchera = KatalogAktualizacjiLaunchera;
 
                 KeyValueConfigurationElement appSettingsElement;
 
@@ -135,7 +134,7 @@ namespace WelriNo.Konfiguracja
                     ZdalnySerwisKomputer = nrKomputeraZdalnegoSOSa, 
                     ZdalnySerwisPort = nrPortuZdalnegoSOSa, 
                     WersjaLaunchera = wersjaLaunchera, 
-                    KatalogAktualizacjiLaunchera = katalogAktualizacjiLaunchera, 
+                    KatalogAktualizacjiLaunchera = KatalogAktualizacjiLaunchera, 
                     PlikInstalatorLaunchera = PlikInstalatorLaunchera,
                     KatalogAplikacji = KatalogAplikacji, 
                     PlikStartowyAplikacji = PlikStartowyAplikacji, 
