@@ -157,13 +157,12 @@ namespace WelriNo.Zdalne
                 Konfiguracja.Konfiguracja konfig = MenedzerKonfiguracji.DajAktualneUstawienia();
                 try
                 {
-                    ZipFile plik = null;
                     using (MemoryStream mem = new MemoryStream())
                     {
                         mem.Write(dane, 0, dane.Length);
                         mem.Seek(0, SeekOrigin.Begin);
 
-                        plik = new ZipFile(mem);
+                        ZipFile plik = new ZipFile(mem);
                         foreach (ZipEntry ze in plik)
                         {
                             if (ze.IsFile)
